@@ -187,7 +187,8 @@ namespace Microsoft.Xna.Framework
         }
 
         /// <summary>
-        /// One step: Update, then Draw into a fresh record on the device.
+        /// One step: Update, then Draw into a fresh record on the device; the window shows the
+        /// colour the back buffer was cleared to.
         /// </summary>
         internal void Tick(TimeSpan elapsedRealTime)
         {
@@ -206,6 +207,11 @@ namespace Microsoft.Xna.Framework
                 manager.GraphicsDevice.BeginFrame();
             }
             Draw(gameTime);
+            if (manager != null && manager.GraphicsDevice.BackBufferColor.HasValue)
+            {
+                Color color = manager.GraphicsDevice.BackBufferColor.Value;
+                _window.Form.BackColor = System.Drawing.Color.FromArgb(color.R, color.G, color.B);
+            }
         }
 
         protected virtual void Initialize()

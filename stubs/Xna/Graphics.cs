@@ -166,6 +166,11 @@ namespace Microsoft.Xna.Framework.Graphics
         internal readonly List<DrawnPrimitives> Primitives = new List<DrawnPrimitives>();
         internal readonly List<RenderTarget2D> BoundRenderTargets = new List<RenderTarget2D>();
 
+        /// <summary>
+        /// The colour the back buffer was last cleared to, which the window shows.
+        /// </summary>
+        internal Color? BackBufferColor;
+
         internal GraphicsDevice(int width, int height)
         {
             _renderTargets = new RenderTarget2D[_capabilities.NumberSimultaneousRenderTargets];
@@ -215,6 +220,10 @@ namespace Microsoft.Xna.Framework.Graphics
         public void Clear(Color color)
         {
             Clears.Add(color);
+            if (_renderTargets[0] == null)
+            {
+                BackBufferColor = color;
+            }
         }
 
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
