@@ -111,19 +111,23 @@ namespace ContentWriter
 
         private static void Texture(string name, int width, int height)
         {
-            var xnb = new Xnb();
-            xnb.Object(Readers + "Texture2DReader");
-            xnb.Writer.Write(width);
-            xnb.Writer.Write(height);
-            xnb.Save(Path.Combine(_root, name + ".xnb"));
+            TwoNumbers(name, "Texture2DReader", width, height);
         }
 
+        /// <summary>
+        /// A font whose every character advances the same width.
+        /// </summary>
         private static void Font(string name, int advance, int lineSpacing)
         {
+            TwoNumbers(name, "SpriteFontReader", advance, lineSpacing);
+        }
+
+        private static void TwoNumbers(string name, string reader, int first, int second)
+        {
             var xnb = new Xnb();
-            xnb.Object(Readers + "SpriteFontReader");
-            xnb.Writer.Write(advance);
-            xnb.Writer.Write(lineSpacing);
+            xnb.Object(Readers + reader);
+            xnb.Writer.Write(first);
+            xnb.Writer.Write(second);
             xnb.Save(Path.Combine(_root, name + ".xnb"));
         }
 

@@ -190,7 +190,7 @@ namespace Microsoft.Xna.Framework.Content
                     return type;
                 }
             }
-            throw new ContentLoadException("No type named " + name + " is loaded.");
+            throw new InvalidDataException("No type named " + name + " is loaded.");
         }
     }
 
@@ -202,14 +202,6 @@ namespace Microsoft.Xna.Framework.Content
         }
 
         protected abstract T Read(ContentReader input, T existingInstance);
-    }
-
-    public class ContentLoadException : Exception
-    {
-        internal ContentLoadException(string message)
-            : base(message)
-        {
-        }
     }
 
     internal sealed class ArrayReader<T> : ContentTypeReader<T[]>

@@ -55,10 +55,10 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public struct Color
     {
-        public byte R;
-        public byte G;
-        public byte B;
-        public byte A;
+        internal readonly byte R;
+        internal readonly byte G;
+        internal readonly byte B;
+        internal readonly byte A;
 
         private Color(byte r, byte g, byte b, byte a)
         {
