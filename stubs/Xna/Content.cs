@@ -281,7 +281,8 @@ namespace Microsoft.Xna.Framework.Content
                 names[i] = input.ReadString();
             }
             var passes = new List<EffectPass>();
-            for (int count = input.ReadInt32(); passes.Count < count; )
+            int count = input.ReadInt32();
+            for (int i = 0; i < count; ++i)
             {
                 passes.Add(new EffectPass());
             }
