@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void VertexFormatsSpanTheirElementsAndCompareEveryField()
+        public void VertexFormatsSpanTheirElementsCompareEveryFieldAndSortByX()
         {
             Assert.Equal(56, BrushVertex.SizeInBytes);
             Assert.Equal(72, TerrainVertex.SizeInBytes);
@@ -99,6 +99,10 @@ namespace Tests
             Assert.True(brush == other);
             other.Binormal.Z = 2;
             Assert.True(brush != other);
+
+            BrushVertex[] byX = new[] { 0.9f, 0.1f, 0.5f }.Select(x => new BrushVertex(new Vector3(x, 0, 0), Vector2.Zero, Vector3.Up, Vector3.Up, Vector3.Up)).ToArray();
+            Array.Sort(byX);
+            Assert.Equal(new[] { 0.1f, 0.5f, 0.9f }, byX.Select(v => v.Position.X));
 
             var terrain = new TerrainVertex(brush.Position, brush.TextureCoordinate, brush.Normal, brush.Tangent, brush.Binormal, new Vector4(1, 0, 0, 0));
             TerrainVertex layered = terrain;

@@ -97,9 +97,8 @@ namespace MelvaLix.Framework.Vertices
 
         int IComparable<BrushVertex>.CompareTo(BrushVertex other)
         {
-            // The difference is truncated, so X values 2.0 and 2.7 compare as equal. Only X gaps
-            // of at least 1 order two vertices.
-            return (int) (Position.X - other.Position.X);
+            // Vertices are ordered by X alone.
+            return Position.X.CompareTo(other.Position.X);
         }
 
         #endregion

@@ -104,9 +104,8 @@ namespace MelvaLix.Framework.Vertices
 
         int IComparable<TerrainVertex>.CompareTo(TerrainVertex other)
         {
-            // Because of the truncating cast, an X gap below 1, such as 0.9, yields 0, so those
-            // vertices sort as ties.
-            return (int)(Position.X - other.Position.X);
+            // Vertices are ordered by X alone.
+            return Position.X.CompareTo(other.Position.X);
         }
 
         #endregion
