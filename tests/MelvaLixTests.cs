@@ -113,7 +113,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LookAtTakesYawAndPitchFromAbsoluteDifferences()
+        public void CameraFacesWhatItLooksAtAndTurnsWithThePointerOnlyWithFocus()
         {
             var camera = new Camera();
             camera.LookAt(new Vector3(1, 0, 0));
@@ -121,8 +121,25 @@ namespace Tests
             Assert.Equal(0, camera.Pitch, 5);
 
             camera.LookAt(new Vector3(-1, 1, -1));
-            Assert.Equal(Math.PI / 4, camera.Yaw, 5);
-            Assert.Equal(-Math.Asin(1 / Math.Sqrt(3)), camera.Pitch, 5);
+            Assert.Equal(-3 * Math.PI / 4, camera.Yaw, 5);
+            Assert.Equal(Math.Asin(1 / Math.Sqrt(3)), camera.Pitch, 5);
+
+            camera = new Camera();
+            for (int i = 0; i < 20; ++i)
+            {
+                Mouse.SetPosition(1000, 200);
+                camera.Update(0.02f, false);
+            }
+            Assert.Equal(0, camera.Yaw);
+            Assert.Equal(0, camera.Pitch);
+
+            for (int i = 0; i < 20; ++i)
+            {
+                Mouse.SetPosition(1000, 200);
+                camera.Update(0.02f, true);
+            }
+            Assert.True(camera.Yaw < 0);
+            Assert.True(camera.Pitch > 0);
         }
     }
 }

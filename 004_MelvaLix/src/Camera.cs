@@ -52,7 +52,8 @@ namespace MelvaLix
                 // Maps a 1280 by 720 window to the range -1 to 1; the centre (640, 360) gives 0.
                 var mouseX = (mouseState.X / (float)1280) * 2f - 1f;
                 var mouseY = (mouseState.Y / (float)720) * 2f - 1f;
-                _mouseCache.Enqueue(new Vector2(mouseX, mouseY));
+                // Without focus the pointer is not re-centred, so its offset is no movement.
+                _mouseCache.Enqueue(hasFocus ? new Vector2(mouseX, mouseY) : Vector2.Zero);
                 
                 if (hasFocus)
                 {
@@ -136,7 +137,7 @@ namespace MelvaLix
             // Update Position and Target vectors.
             var velocity = new Vector3(x, y, z);
             // Velocity is added per update without scaling by elapsed time, so travel speed
-            // depends on frame rate.
+            // follows the update rate, which the game fixes at one step every 20 ms.
             _position += velocity;
             _target.X = _position.X + (float)Math.Sin(_yaw);
             _target.Y = _position.Y + (float)Math.Sin(_pitch);
@@ -182,19 +183,18 @@ namespace MelvaLix
         public void LookAt(Vector3 target)
         {
             // Calculate the yaw.
-            var opposite = Math.Abs(_position.X - target.X);
-            var adjacent = Math.Abs(_position.Z - target.Z);
-            // Yaw uses absolute differences, so it is always in 0 to 90 degrees whatever the
-            // target's quadrant; equal Z gives division by zero, which yields 90 degrees for a
-            // nonzero X offset.
-            _yaw = (float)Math.Atan(opposite / adjacent);
+            var opposite = target.X - _position.X;
+            var adjacent = target.Z - _position.Z;
+            // Signed differences keep the target's quadrant, as Update turns the yaw back into
+            // (sin, cos) on X and Z.
+            _yaw = (float)Math.Atan2(opposite, adjacent);
 
             // Calculate the pitch.
-            opposite = Math.Abs(_position.Y - target.Y);
+            opposite = target.Y - _position.Y;
             var distance = Vector3.Distance(_position, target);
-            // Pitch is always zero or below, whether the target is above or below; a target at the
-            // camera position gives NaN.
-            _pitch = -(float)Math.Asin(opposite / distance);
+            // Pitch is up for a target above and down for one below; a target at the camera
+            // position gives NaN.
+            _pitch = (float)Math.Asin(opposite / distance);
         }
 
         private BoundingFrustum frustum;

@@ -22,6 +22,17 @@ namespace MelvaLix.Presentation
 			_spriteBatch = new SpriteBatch(this.GraphicsDevice);
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			base.Dispose(disposing);
+
+			if (_spriteBatch != null)
+			{
+				_spriteBatch.Dispose();
+				_spriteBatch = null;
+			}
+		}
+
 		public override void Update(GameTime gameTime)
 		{
 			base.Update(gameTime);

@@ -71,9 +71,8 @@ namespace MelvaLix.Presentation
 			// Initialize the input cache, if needed.
 			if (!_lastInput.HasValue)
 			{
-				// This stamp uses game time while the throttle check and later stamps use real
-				// time.
-				_lastInput = (float)gameTime.TotalGameTime.TotalSeconds + FirstInputDelay;
+				// Real time, as the throttle check and later stamps use.
+				_lastInput = (float)gameTime.TotalRealTime.TotalSeconds + FirstInputDelay;
 			}
 
             // Throttle input. Minimum delay between input.
