@@ -17,6 +17,7 @@ namespace Tests
                 frame.BeginFrame();
                 Assert.Equal(2, device.BoundRenderTargets.Distinct().Count());
                 FrameBuffer.DrawFullscreenQuad(device);
+                Assert.True(device.VertexDeclaration.IsDisposed);
                 Texture2D[] textures = frame.EndFrame();
 
                 Assert.Equal(2, textures.Distinct().Count());

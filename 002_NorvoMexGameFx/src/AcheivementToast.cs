@@ -434,8 +434,8 @@ namespace NorvoMex.GameFx
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(0.50), TimeSpan.FromSeconds(0.25), textureResources, XboxLogo, 0.25f, 0.95f, 0.00f, 1.00f, false));
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(0.75), TimeSpan.FromSeconds(2.00), textureResources, XboxLogo, 0.95f, 0.95f, 1.00f, 1.00f, false));
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(2.75), TimeSpan.FromSeconds(0.25), textureResources, XboxLogo, 0.95f, 0.70f, 1.00f, 0.00f, false));
-                Controller.Add(new LogoSequence(TimeSpan.FromSeconds(5.25), TimeSpan.FromSeconds(0.25), textureResources, XboxLogo, 0.50f, 0.95f, 0.00f, 1.00f, false));
-                Controller.Add(new LogoSequence(TimeSpan.FromSeconds(5.50), TimeSpan.FromSeconds(2.00), textureResources, XboxLogo, 0.95f, 0.95f, 1.00f, 1.00f, false));
+                Controller.Add(new LogoSequence(TimeSpan.FromSeconds(5.00), TimeSpan.FromSeconds(0.25), textureResources, XboxLogo, 0.50f, 0.95f, 0.00f, 1.00f, false));
+                Controller.Add(new LogoSequence(TimeSpan.FromSeconds(5.25), TimeSpan.FromSeconds(2.25), textureResources, XboxLogo, 0.95f, 0.95f, 1.00f, 1.00f, false));
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(7.50), TimeSpan.FromSeconds(0.25), textureResources, XboxLogo, 0.95f, 0.25f, 1.00f, 0.00f, false));
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(2.75), TimeSpan.FromSeconds(0.25), textureResources, XNALogo, 0.70f, 0.95f, 0.00f, 1.00f, false));
                 Controller.Add(new LogoSequence(TimeSpan.FromSeconds(3.00), TimeSpan.FromSeconds(2.00), textureResources, XNALogo, 0.95f, 0.95f, 1.00f, 1.00f, false));

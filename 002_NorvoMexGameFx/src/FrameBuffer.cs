@@ -50,8 +50,11 @@ namespace NorvoMex.GameFx
 				new VertexPositionTexture(new Vector3( 1, -1, 0), new Vector2(1, 1)),
 				new VertexPositionTexture(new Vector3(-1, -1, 0), new Vector2(0, 1)),
 			};
-			device.VertexDeclaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements);
-			device.DrawUserPrimitives(PrimitiveType.TriangleFan, verts, 0, 2);
+			using (VertexDeclaration declaration = new VertexDeclaration(device, VertexPositionTexture.VertexElements))
+			{
+				device.VertexDeclaration = declaration;
+				device.DrawUserPrimitives(PrimitiveType.TriangleFan, verts, 0, 2);
+			}
 		}
 		/// <summary>
 		/// The same array is refilled and returned on every call, so earlier results are
