@@ -22,17 +22,17 @@ namespace MelvaLix.Framework.Vertices
         /// </summary>
         public static readonly VertexElement[] VertexElements = new VertexElement[]
             {
-                new VertexElement(0, (short) 0, VertexElementFormat.Vector3, VertexElementMethod.Default,
+                new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default,
                                   VertexElementUsage.Position, 0),
-                new VertexElement(0, (short) 12, VertexElementFormat.Vector3, VertexElementMethod.Default,
+                new VertexElement(0, 12, VertexElementFormat.Vector3, VertexElementMethod.Default,
                                   VertexElementUsage.Normal, 0),
-                new VertexElement(0, (short) 24, VertexElementFormat.Vector2, VertexElementMethod.Default,
+                new VertexElement(0, 24, VertexElementFormat.Vector2, VertexElementMethod.Default,
                                   VertexElementUsage.TextureCoordinate, 0),
-                new VertexElement(0, (short) 32, VertexElementFormat.Vector3, VertexElementMethod.Default,
+                new VertexElement(0, 32, VertexElementFormat.Vector3, VertexElementMethod.Default,
                                   VertexElementUsage.Tangent, 0),
-                new VertexElement(0, (short) 44, VertexElementFormat.Vector3, VertexElementMethod.Default,
+                new VertexElement(0, 44, VertexElementFormat.Vector3, VertexElementMethod.Default,
                                   VertexElementUsage.Binormal, 0),
-                new VertexElement(0, (short) 56, VertexElementFormat.Vector4, VertexElementMethod.Default,
+                new VertexElement(0, 56, VertexElementFormat.Vector4, VertexElementMethod.Default,
                                   VertexElementUsage.TextureCoordinate, 1)
             };
 
