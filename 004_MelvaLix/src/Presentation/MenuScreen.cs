@@ -93,9 +93,9 @@ namespace MelvaLix.Presentation
 				gamepadState.DPad.Down == ButtonState.Pressed ||
 				keyboardState.IsKeyDown(Keys.Down))
 			{
-				// Clamped to the last item, Close, at index 2, so a held direction stops at the
-				// end rather than wrapping.
-				_selectedMenuItem = (MenuItem)Math.Min(2, (int)_selectedMenuItem + 1);
+				// Clamped to the last item, Close, so a held direction stops at the end rather than
+				// wrapping.
+				_selectedMenuItem = (MenuItem)Math.Min((int)MenuItem.Close, (int)_selectedMenuItem + 1);
                 _lastInput = (float)gameTime.TotalRealTime.TotalSeconds;
 			}
 
@@ -104,7 +104,7 @@ namespace MelvaLix.Presentation
 				gamepadState.DPad.Up == ButtonState.Pressed ||
 				keyboardState.IsKeyDown(Keys.Up))
 			{
-				_selectedMenuItem = (MenuItem)Math.Max(0, (int)_selectedMenuItem - 1);
+				_selectedMenuItem = (MenuItem)Math.Max((int)MenuItem.Start, (int)_selectedMenuItem - 1);
                 _lastInput = (float)gameTime.TotalRealTime.TotalSeconds;
 			}
 
