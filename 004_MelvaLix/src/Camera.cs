@@ -50,8 +50,8 @@ namespace MelvaLix
                 _elapsedSinceLastMouseCache = 0;
 
                 // Maps a 1280 by 720 window to the range -1 to 1; the centre (640, 360) gives 0.
-                var mouseX = (mouseState.X / (float)1280) * 2f - 1f;
-                var mouseY = (mouseState.Y / (float)720) * 2f - 1f;
+                var mouseX = (mouseState.X / 1280f) * 2f - 1f;
+                var mouseY = (mouseState.Y / 720f) * 2f - 1f;
                 // Without focus the pointer is not re-centred, so its offset is no movement.
                 _mouseCache.Enqueue(hasFocus ? new Vector2(mouseX, mouseY) : Vector2.Zero);
                 
