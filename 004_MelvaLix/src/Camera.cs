@@ -80,12 +80,12 @@ namespace MelvaLix
             }
 
             // The clamp lets keys and stick together give at most full speed.
-            var horzMove = MathHelper.Min(1, MathHelper.Max(-1, 
+            var advanceMove = MathHelper.Min(1, MathHelper.Max(-1, 
                 (gamepadState.ThumbSticks.Left.Y * 1) +
                 (keyboardState.IsKeyDown(Keys.W) ? 1 : 0) + 
                 (keyboardState.IsKeyDown(Keys.S) ? -1 : 0)));
 
-            var vertMove = MathHelper.Min(1, MathHelper.Max(-1,
+            var strafeMove = MathHelper.Min(1, MathHelper.Max(-1,
                 (gamepadState.ThumbSticks.Left.X * 1) +
                 (keyboardState.IsKeyDown(Keys.D) ? 1 : 0) +
                 (keyboardState.IsKeyDown(Keys.A) ? -1 : 0)));
@@ -105,12 +105,12 @@ namespace MelvaLix
             _pitch = Math.Max(-1.047f, Math.Min(1.047f, _pitch));
 
             // Add acceleration.
-            var horzVelocity = horzMove * elapsed * 45f;
-            var vertVelocity = vertMove * elapsed * 75f;
+            var advanceVelocity = advanceMove * elapsed * 45f;
+            var strafeVelocity = strafeMove * elapsed * 75f;
             // Movement is speed that builds with input and is capped, 12.6 forward and 11.2
             // sideways, in units per update.
-            _advance = Math.Max(-12.6f, Math.Min(12.6f, _advance + horzVelocity));
-            _strafe = Math.Max(-11.2f, Math.Min(11.2f, _strafe + vertVelocity));
+            _advance = Math.Max(-12.6f, Math.Min(12.6f, _advance + advanceVelocity));
+            _strafe = Math.Max(-11.2f, Math.Min(11.2f, _strafe + strafeVelocity));
 
             var x = (float)Math.Sin(_yaw) * _advance - (float)Math.Cos(_yaw) * _strafe;
             var y = 0f;
