@@ -34,9 +34,8 @@ namespace NorvoMex.GameFx
 		{
 			if (this._isDisposed)
 				throw new ObjectDisposedException("FrameBuffer");
-			RenderTarget2D[] targets = this._targets;
-			for (int i = 0; i < targets.Length; ++i)
-				this._device.SetRenderTarget(i, targets[i]);
+			for (int i = 0; i < this._targets.Length; ++i)
+				this._device.SetRenderTarget(i, this._targets[i]);
 		}
 		/// <summary>
 		/// Clip-space corners map to texture corners with v growing downward; a fan of 4 vertices

@@ -40,8 +40,7 @@ namespace NorvoMex.GameFx.Animation
 			{
 				// Casting through the interface changes the boxed copy the caller holds, not a
 				// copy of the struct.
-				ITimedSequences timed = (ITimedSequences)sequences;
-				timed.Elapsed += delta;
+				((ITimedSequences)sequences).Elapsed += delta;
 			}
 		}
 	}
