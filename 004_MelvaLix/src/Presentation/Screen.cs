@@ -49,7 +49,7 @@ namespace MelvaLix.Presentation
 
 			// Each screen gets its own manager, so unloading it releases only what this screen
 			// loaded.
-			_content = new ContentManager(base.Game.Services);
+			_content = new ContentManager(this.Game.Services);
 		}
 
         protected override void UnloadGraphicsContent(bool unloadAllContent)
